@@ -19,17 +19,17 @@ public class InventoryScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // E toggles the renderer. While invOpen is true the inventory is hidden.
+        // E toggles the renderer. While invOpen is true the inventory is shown.
         if(Input.GetKeyDown(KeyCode.E))
         {
             invOpen = !invOpen;
             if (invOpen)
             {
-                invRenderer.enabled = false;
+                invRenderer.enabled = true;
             }
             else
             {
-                invRenderer.enabled = true;
+                invRenderer.enabled = false;
             }
 
 

@@ -83,8 +83,10 @@ public static class ManagerManager
             debarkerManager = GameObject.Find("Debarkers");
         }
 
-        // Trimmers have no entry here, so asking for their manager falls to the default and
-        // returns null.
+        if (trimmerManager == null) {
+            trimmerManager = GameObject.Find("Trimmers");
+        }
+
         if (treeManager == null) {
             treeManager = GameObject.Find("Trees");
         }
@@ -100,6 +102,8 @@ public static class ManagerManager
                 return harvesterManager;
             case Enums.Managers.Debarker:
                 return debarkerManager;
+            case Enums.Managers.Trimmer:
+                return trimmerManager;
             case Enums.Managers.Tree:
                 return treeManager;
             default:
@@ -109,18 +113,21 @@ public static class ManagerManager
     }
 
     /// <summary>
-    /// Only checks that a belt exists at the cell; no item is spawned and the item argument is
-    /// ignored.
+    /// Spawns the item on the belt at the cell, as a harvester does; false when no belt is there.
     /// </summary>
     public static bool spawnItemOnBelt(int x, int y, Enums.Item item)
     {
         currManager = getManager(Enums.Managers.Belt).transform;
+        GameObject belt = findObject(x, y, Enums.Managers.Belt);
 
-        if (findObject(x, y, Enums.Managers.Belt) == null)
+        if (belt == null)
         {
             return false;
         }
 
+        GameObject dupe = GameObject.Instantiate(Resources.Load("Prefabs/Item") as GameObject, belt.transform.position, Quaternion.identity, getManager(Enums.Managers.Item).transform);
+        dupe.GetComponent<SpriteRenderer>().sprite = getSprite(item);
+        dupe.GetComponent<ItemScript>().setType((ResourceEnum.Resource)System.Enum.Parse(typeof(ResourceEnum.Resource), item.ToString()));
         return true;
     }
 
