@@ -46,10 +46,11 @@ public class CommandRunner
         switch (words[0])
         {
             case "at":
-                GameObject target = GameObject.Find(line.Trim().Substring(3).Trim());
+                string name = string.Join(" ", words, 1, words.Length - 1);
+                GameObject target = GameObject.Find(name);
                 if (target == null)
                 {
-                    output.WriteLine("no active object " + line.Trim().Substring(3).Trim());
+                    output.WriteLine("no active object " + name);
                     return;
                 }
                 Input.mousePosition = target.transform.position;

@@ -75,7 +75,7 @@ public class GameTests
     [Fact]
     public void playShowsGameplayAndClearsBuildingsButNotTrees()
     {
-        GameObject.Instantiate(Resources.Load("Prefabs/Belt") as GameObject, Vector3.zero, Quaternion.identity, find("Belts"));
+        GameObject.Instantiate(Resources.Load("Prefabs/Belt") as GameObject, new Vector3(0, 0, 0), Quaternion.identity, find("Belts"));
         play("at Play Button", "click");
         Assert.Null(GameObject.Find("Main Menu"));
         Assert.NotNull(GameObject.Find("Toolbar"));
@@ -285,7 +285,7 @@ public class GameTests
         Transform item = find("Items").GetChild(0);
         Assert.Equal(ResourceEnum.Resource.Plank, item.GetComponent<ItemScript>().getType());
         Assert.Equal("wood_6", item.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal(Vector3.zero, item.position);
+        Assert.Equal(new Vector3(0, 0, 0), item.position);
     }
 
     [Fact]

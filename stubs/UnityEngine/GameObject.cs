@@ -80,13 +80,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             T found = GetComponent<T>();
-            foreach (Transform child in transform)
+            for (int i = 0; found == null && i < transform.childCount; i++)
             {
-                if (found != null)
-                {
-                    break;
-                }
-                found = child.gameObject.GetComponentInChildren<T>();
+                found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
             }
             return found;
         }
