@@ -36,7 +36,7 @@ public class CommandRunner
         }
     }
 
-    public void run(string line)
+    private void run(string line)
     {
         string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)

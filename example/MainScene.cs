@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -20,11 +21,7 @@ public static class MainScene
         {
             return;
         }
-        foreach (string image in itemSprites)
-        {
-            sprite(image);
-        }
-        foreach (string image in toolbarSprites)
+        foreach (string image in itemSprites.Concat(toolbarSprites))
         {
             sprite(image);
         }

@@ -21,7 +21,7 @@ namespace UnityEngine
         }
 
         // Takes effect at the end of the frame.
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject obj)
         {
             if (obj != null)
             {

@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         public static readonly List<GameObject> roots = new List<GameObject>();
-        private static readonly List<Object> destroys = new List<Object>();
+        private static readonly List<GameObject> destroys = new List<GameObject>();
         private static List<(Collider2D, Collider2D)> overlapping = new List<(Collider2D, Collider2D)>();
         private static readonly Dictionary<(System.Type, string), MethodInfo> messages = new Dictionary<(System.Type, string), MethodInfo>();
 
@@ -56,7 +56,7 @@ namespace UnityEngine
             return found;
         }
 
-        internal static void destroyAtEndOfFrame(Object obj)
+        internal static void destroyAtEndOfFrame(GameObject obj)
         {
             destroys.Add(obj);
         }
@@ -180,21 +180,17 @@ namespace UnityEngine
 
         private static void endFrame()
         {
-            foreach (Object obj in destroys.ToArray())
+            foreach (GameObject gone in destroys.ToArray())
             {
-                if (obj is GameObject gone)
+                if ((object)gone.transform.parent == null)
                 {
-                    if ((object)gone.transform.parent == null)
-                    {
-                        roots.Remove(gone);
-                    }
-                    else
-                    {
-                        gone.transform.parent.children.Remove(gone.transform);
-                    }
-                    markDestroyed(gone);
+                    roots.Remove(gone);
                 }
-                obj.destroyed = true;
+                else
+                {
+                    gone.transform.parent.children.Remove(gone.transform);
+                }
+                markDestroyed(gone);
             }
             destroys.Clear();
             if (SceneManager.pending != null)
