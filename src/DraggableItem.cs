@@ -32,7 +32,7 @@ public class DraggableItem : MonoBehaviour, IPointerClickHandler
     }
     /// <summary>
     /// One click picks the item up and moves it to the root so it draws on top. The next click
-    /// drops it into any InventorySlot under the pointer.
+    /// drops it into any InventorySlot under the pointer, else back under the parent it came from.
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
     {
@@ -46,6 +46,7 @@ public class DraggableItem : MonoBehaviour, IPointerClickHandler
 
             raycaster.Raycast(ped, results);
 
+            gameObject.transform.SetParent(parentAfterDrag);
             foreach (RaycastResult result in results)
             {
                 Debug.Log("Hit UI object: " + result.gameObject.name);

@@ -154,16 +154,16 @@ public class ItemScript : MonoBehaviour
         switch (currDirection)
         {
             case Enums.ItemDirection.Up:
-                nextBelt = ManagerManager.findObject((int)transform.position.x, (int)transform.position.y + 1, Enums.Managers.Belt);
+                nextBelt = ManagerManager.findObject((int)transform.position.x, Mathf.FloorToInt(transform.position.y) + 1, Enums.Managers.Belt);
                 break;
             case Enums.ItemDirection.Right:
-                nextBelt = ManagerManager.findObject((int)transform.position.x + 1, (int)transform.position.y, Enums.Managers.Belt);
+                nextBelt = ManagerManager.findObject(Mathf.FloorToInt(transform.position.x) + 1, (int)transform.position.y, Enums.Managers.Belt);
                 break;
             case Enums.ItemDirection.Down:
-                nextBelt = ManagerManager.findObject((int)transform.position.x, (int)transform.position.y - 1, Enums.Managers.Belt);
+                nextBelt = ManagerManager.findObject((int)transform.position.x, Mathf.CeilToInt(transform.position.y) - 1, Enums.Managers.Belt);
                 break;
             case Enums.ItemDirection.Left:
-                nextBelt = ManagerManager.findObject((int)transform.position.x - 1, (int)transform.position.y, Enums.Managers.Belt);
+                nextBelt = ManagerManager.findObject(Mathf.CeilToInt(transform.position.x) - 1, (int)transform.position.y, Enums.Managers.Belt);
                 break;
             default:
                 break;

@@ -180,11 +180,21 @@ public class GameTests
     public void debarkerTurnsALogIntoAStrippedLog()
     {
         harvestToBelts();
-        place("key 4", "-2 2");
+        place("key 4", "-2 2", "5 -1");
         place("key 1", "0 2");
+        // Logs grabbed midway to a debarker's belt, going right or left, free that belt and not
+        // one past it.
+        play("key r");
+        place("key r", "4 -1", "3 -1");
+        ManagerManager.spawnItemOnBelt(4, -1, Enums.Item.Log);
+        TextWriter console = System.Console.Out;
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
         play("wait 6");
+        System.Console.SetOut(console);
         Assert.Equal(ResourceEnum.Resource.StrippedLog, itemAt(0, 2).getType());
         Assert.Equal("wood_8", itemAt(0, 2).GetComponent<SpriteRenderer>().sprite.name);
+        Assert.DoesNotContain("couldn't find next belt", log.ToString());
     }
 
     [Fact]
@@ -260,6 +270,8 @@ public class GameTests
         play("at Play Button", "click", "at Inventory Item", "click", "at Inventory Slot 3");
         Assert.Equal("Gameplay UI", find("Inventory Item").parent.name);
         play("click");
+        Assert.Equal("Inventory Slot 3", find("Inventory Item").parent.name);
+        play("click", "cell 0 0", "click");
         Assert.Equal("Inventory Slot 3", find("Inventory Item").parent.name);
     }
 

@@ -60,5 +60,7 @@ namespace UnityEngine
         // Halves go to the even number, as in Unity.
         public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
         public static float Abs(float f) { return System.Math.Abs(f); }
+        public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
+        public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
     }
 }
