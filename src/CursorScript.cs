@@ -124,56 +124,54 @@ public class CursorScript : MonoBehaviour
             raycaster.Raycast(ped, results);
             // A click over a toolbar slot, the money counter or the main menu button selects UI
             // and must not also place an object in the world. Matching is by GameObject name.
-            bool UICLick=false;
+            bool UIClick=false;
             List<GameObject> itemSlots = toolbarScript.getSlots();
             for (int i = 0; i < results.Count; i++)
             {
                 if(itemSlots.Contains(results[i].gameObject) || results[i].gameObject.name.Equals("Money Counter") || results[i].gameObject.name.Equals("Main Menu Button"))
                 {
-                    UICLick = true;
+                    UIClick = true;
                 }
             }
 
-            if ((int)heldItem < toolbarScript.getToolbarSize() && !UICLick)
+            if ((int)heldItem < toolbarScript.getToolbarSize() && !UIClick)
             {
                 Vector3 mousePos = mousePosToWorldPos();
                 // Belts are placed only on an empty tile. Other machines are not checked for
                 // overlap here.
                 if (heldItem == Enums.Item.Belt && ManagerManager.findObject((int)mousePos.x, (int)mousePos.y, Enums.Managers.Belt) == null)
                 {
-                    GameObject belt3 = Instantiate(beltPrefab, mousePos, Quaternion.identity, beltManager.transform);
-                    fixRotation(belt3.transform);
+                    GameObject belt = Instantiate(beltPrefab, mousePos, Quaternion.identity, beltManager.transform);
+                    fixRotation(belt.transform);
                     // Rotation is applied to the placed belt before its direction is set. Both
                     // read heldItemDirection, so the visual and logical directions stay in step.
-                    belt3.GetComponent<BeltScript>().changeDirection(heldItemDirection);
+                    belt.GetComponent<BeltScript>().changeDirection(heldItemDirection);
                     
 
                 }
                 else if (heldItem == Enums.Item.Cutter)
                 {
-                    GameObject cut = Instantiate(cutterPrefab, mousePos, Quaternion.identity, cutterManager.transform);
+                    Instantiate(cutterPrefab, mousePos, Quaternion.identity, cutterManager.transform);
                    
 
                 }
                 else if (heldItem == Enums.Item.Harvester && ManagerManager.findObject((int)mousePos.x, (int)mousePos.y, Enums.Managers.Tree) != null)
                 {
-                    GameObject tree = Instantiate(harvesterPrefab, mousePos, Quaternion.identity, harvesterManager.transform);
-                    tree.GetComponent<HarvesterScript>().setDirection(heldItemDirection);
-                    fixRotation(tree.transform);
+                    GameObject harvester = Instantiate(harvesterPrefab, mousePos, Quaternion.identity, harvesterManager.transform);
+                    harvester.GetComponent<HarvesterScript>().setDirection(heldItemDirection);
+                    fixRotation(harvester.transform);
                 }
                 else if (heldItem == Enums.Item.Debarker)
                 {
-                    GameObject debark = Instantiate(debarkerPrefab, mousePos, Quaternion.identity, debarkerManager.transform);
+                    Instantiate(debarkerPrefab, mousePos, Quaternion.identity, debarkerManager.transform);
                 }
                 else if (heldItem == Enums.Item.Trimmer)
                 {
-                    GameObject trim = Instantiate(trimmerPrefab, mousePos, Quaternion.identity, trimmerManager.transform);
-                    SpriteRenderer temp = trim.GetComponent<SpriteRenderer>();
-                    Vector3 trimPos = temp.transform.position;
+                    Instantiate(trimmerPrefab, mousePos, Quaternion.identity, trimmerManager.transform);
                 }
                 else if (heldItem == Enums.Item.Store)
                 {
-                    GameObject store = Instantiate(storePrefab, mousePos, Quaternion.identity, storeManager.transform);
+                    Instantiate(storePrefab, mousePos, Quaternion.identity, storeManager.transform);
                 }
 
             }
