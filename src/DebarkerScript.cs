@@ -16,8 +16,8 @@ public class DebarkerScript : MonoBehaviour
     private GameObject beltManager;
     [SerializeField]
     private GameObject itemManager;
-    Dictionary<ResourceEnum.Resource, int> inputtList;
-    Dictionary<ResourceEnum.Resource, int> outputtList;
+    Dictionary<ResourceEnum.Resource, int> inputList;
+    Dictionary<ResourceEnum.Resource, int> outputList;
     //Time it gets items
     [SerializeField]
     private float intputTimer;
@@ -40,7 +40,7 @@ public class DebarkerScript : MonoBehaviour
         // Output two units right, matching the belt lookup at x + 2.
         outputPos = new Vector3(gameObject.transform.position.x + 2, gameObject.transform.position.y, gameObject.transform.position.z);
 
-        inputtList = new Dictionary<ResourceEnum.Resource, int>();
+        inputList = new Dictionary<ResourceEnum.Resource, int>();
         beltManager = GameObject.Find("Belts");
         itemManager = GameObject.Find("Items");
 
@@ -50,7 +50,7 @@ public class DebarkerScript : MonoBehaviour
         // key.
         foreach (ResourceEnum.Resource res in System.Enum.GetValues(typeof(ResourceEnum.Resource)))
         {
-            inputtList.Add(res, 0);
+            inputList.Add(res, 0);
         }
     }
 
@@ -88,7 +88,7 @@ public class DebarkerScript : MonoBehaviour
                 intputTimer = 0;
                 // Reads the type before Destroy; Unity destroys at end of frame, so the component
                 // is still readable here.
-                inputtList[itemWaitingOn.GetComponent<ItemScript>().getType()] += 1;
+                inputList[itemWaitingOn.GetComponent<ItemScript>().getType()] += 1;
                 Destroy(itemWaitingOn);
                 itemWaitingOn = null;
                 hasInput = true;
